@@ -1,0 +1,12 @@
+namespace Root
+{
+    /// <summary>
+    /// Purchase kinds: consumable, non-consumable, and subscription.
+    /// </summary>
+    public enum IapType
+    {
+        Consume,
+        NonConsume,
+        Subscription
+    }
+}
