@@ -1,5 +1,3 @@
-using SampleClassLibrary.EventSystems;
-using SampleClassLibrary.Utilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

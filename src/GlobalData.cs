@@ -1,5 +1,4 @@
 using UnityEngine;
-using SampleClassLibrary.Utilities;
 
 public class GlobalData {
     public bool IsNoAds;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Six.Data;
 using DG.Tweening;
 using UnityEngine.Events;
-using Facebook.Unity;
 
 /// <summary>
 /// Controller for the main screen's tab bar. It registers in Controllers on Awake so other scripts

@@ -167,7 +167,7 @@ namespace EVROVIA.Six
         {
             // Applies the saved sound setting to SoundManager and both button sprites without
             // changing or saving userData.
-            if (!userData.IsSound)
+            if (userData.IsSound)
             {
                 SetUnMute();
             }
@@ -344,6 +344,10 @@ namespace EVROVIA.Six
                 // Stars are deducted before unlocking, and every star label is refreshed at once
                 // so all panels show the new total.
                 Singleton<GameController>.Instance.StarsCollected -= priceInStar;
+                // Money is lowered too and saved, as TakeStar does, since LoadData reads the star
+                // count back from it.
+                Singleton<ServicesManager>.Instance.userData.Money -= priceInStar;
+                Singleton<ServicesManager>.Instance.SaveUserData();
                 OnUpdateStarCountPlay(Singleton<GameController>.Instance.StarsCollected);
                 UnlockIndex(index);
                 ChooseIndexHexagon(index);

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameMaster : MonoBehaviour
+{
+    public static GameMaster instance;
+
+    private void Awake()
+    {
+        instance = this;
+    }
+}

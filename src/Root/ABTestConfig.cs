@@ -1,0 +1,9 @@
+namespace Root
+{
+    /// <summary>
+    /// A/B test settings; nothing here reads a member.
+    /// </summary>
+    public class ABTestConfig
+    {
+    }
+}
