@@ -116,7 +116,6 @@ public static class Scenes
 
         GameObject dieZone = Obj("DieZone", null, 0f, -20f, typeof(BoxCollider2D), typeof(DieZone));
         dieZone.GetComponent<BoxCollider2D>().size = new Vector2(30f, 1f);
-        dieZone.GetComponent<BoxCollider2D>().isTrigger = true;
 
         GameObject particleTrophy = Obj("ParticleTrophy", null, 0f, 0f, typeof(ParticleSystem));
         particleTrophy.SetActive(false);
@@ -212,7 +211,6 @@ public static class Scenes
     {
         GameObject achievement = Obj("Achievement", null, 0f, 0f, typeof(BoxCollider2D), typeof(AchievementControl));
         achievement.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
-        achievement.GetComponent<BoxCollider2D>().isTrigger = true;
         AchievementControl control = achievement.GetComponent<AchievementControl>();
         control.line = Obj("Line", achievement.transform, 2f, 0f, typeof(LineRenderer)).GetComponent<LineRenderer>();
         control.Text = Obj("Number", achievement.transform, 0f, 0f, typeof(TextMesh)).GetComponent<TextMesh>();

@@ -289,7 +289,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime => Engine.FrameTime * timeScale;
-        public static float unscaledDeltaTime => Engine.FrameTime;
         public static float realtimeSinceStartup => Engine.realTime;
     }
 

@@ -25,18 +25,9 @@ namespace UnityEngine
         public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go) Engine.Destroy(go);
-            else if (obj is Component c) Engine.DestroyComponent(c);
-            else if (obj != null) obj.destroyed = true;
-        }
+        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target is Component c ? c.gameObject : (GameObject)target;
-            go.kept = true;
-        }
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
         public static T Instantiate<T>(T original) where T : Object
         {

@@ -113,10 +113,7 @@ namespace UnityEngine
         public bool isKinematic;
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger;
-    }
+    public class Collider2D : Behaviour { }
 
     public class BoxCollider2D : Collider2D
     {
