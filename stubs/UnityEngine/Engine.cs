@@ -129,9 +129,12 @@ namespace UnityEngine
                 b.started = true;
                 Send(b, "Start");
             }
-            if (Time.timeScale > 0)
-                foreach (MonoBehaviour b in LiveBehaviours()) if (b.enabled && b.started && !b.destroyed) Send(b, "FixedUpdate");
-            foreach (MonoBehaviour b in LiveBehaviours()) if (b.enabled && b.started && !b.destroyed) Send(b, "Update");
+            void Tick(string message)
+            {
+                foreach (MonoBehaviour b in LiveBehaviours()) if (b.enabled && b.started && !b.destroyed) Send(b, message);
+            }
+            if (Time.timeScale > 0) Tick("FixedUpdate");
+            Tick("Update");
 
             foreach (var call in invokes.Where(i => i.due <= scaledTime).ToArray())
             {

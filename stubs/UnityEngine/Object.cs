@@ -121,7 +121,6 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag => go.tag;
         public bool CompareTag(string tag) => go.CompareTag(tag);
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
