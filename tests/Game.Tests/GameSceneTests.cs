@@ -270,6 +270,15 @@ public class GameSceneTests : SceneTest
         Assert.True(Host.Click("BuyButton1"));
         Host.Run(0.1f);
 
+        // Back in the hub and into the game again: the skin is still worn and owned.
+        Assert.True(Host.Click("Play"));
+        Host.Run(1f);
+        Assert.Equal("Hexagon1", HexagonSprite);
+        OpenMenu();
+        Host.Click("StoreButton");
+        Assert.Null(Host.Find("Price1"));
+        Assert.NotNull(Host.Find("Price2"));
+
         Host.Reset();
         StartGame();
         Assert.Equal((0, "0"), (Game.StarsCollected, TextOf("StarCountPlaying")));

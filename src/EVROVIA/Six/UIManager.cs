@@ -425,6 +425,7 @@ namespace EVROVIA.Six
             {
                 Singleton<GameController>.Instance.IndexChooseHexagon = index;
                 Singleton<GameController>.Instance.ChooseSpriteHexagon();
+                Singleton<GameController>.Instance.SaveData();
                 // And set efect for choose object
                 ChooseObjectEffect();
             }
