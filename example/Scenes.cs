@@ -37,7 +37,6 @@ public static class Scenes
         Transform root = canvas.transform;
 
         GameObject home = UI("Home", root, 0f, 0f, 750f, 1334f);
-        Label("HomeTitle", home.transform, 0f, 300f, "HEXA FALL");
         Btn("Play", home.transform, 0f, 0f, () => loader.LoadScene(1));
 
         GameObject tabBar = UI("TabBar", root, 0f, -600f, 750f, 134f);
@@ -227,7 +226,6 @@ public static class Scenes
         Transform root = canvas.transform;
 
         GameObject menu = UI("MenuPanel", root, 0f, 0f, 750f, 1334f);
-        Label("MenuTitle", menu.transform, 0f, 450f, "HEXA FALL");
         Text scoreMenu = Label("ScoreMenu", menu.transform, 0f, 300f, "0");
         Text bestMenu = Label("BestScoreMenu", menu.transform, 0f, 220f, "0");
         Text starsMenu = Label("StarCountMenu", menu.transform, 250f, 600f, "0");
