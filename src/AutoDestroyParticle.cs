@@ -4,9 +4,10 @@ public class AutoDestroyParticle : MonoBehaviour
 {
 
 	// Use this for initialization
-	private void Start()
+	private void OnEnable()
 	{
-		// Hands the effect back to its pool two seconds after Start.
+		// Hands the effect back to its pool two seconds after each spawn: OnEnable runs on every
+		// activation, Start only on the first.
 		Invoke("DestroyParticle", 2);
 	}
 

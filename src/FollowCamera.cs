@@ -18,7 +18,7 @@ public class FollowCamera : MonoBehaviour
     {
         if (target)
         {
-            Vector3 posNoZ = transform.position;
+            Vector3 posNoZ = transform.position - offset;
             posNoZ.z = target.transform.position.z;
 
             Vector3 targetDirection = (target.transform.position - posNoZ);
@@ -26,7 +26,7 @@ public class FollowCamera : MonoBehaviour
             // The step speed is five times the distance, e.g. 2 units away gives 10 units/s.
             interpVelocity = targetDirection.magnitude * 5f;
 
-            targetPos = transform.position + (targetDirection.normalized * interpVelocity * Time.deltaTime);
+            targetPos = transform.position - offset + (targetDirection.normalized * interpVelocity * Time.deltaTime);
 
             // x is pinned to 0 so only vertical distance is followed.
             targetPos.x = 0;

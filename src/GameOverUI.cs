@@ -72,9 +72,9 @@ public class GameOverUI : MonoBehaviour
         
            
         }
-        // over persists across calls. After a video, later calls skip this interstitial until a
-        // third call finds no reward loaded.
-        if (over != true)
+        // The third call has shown its ad above. over persists across calls: after a video, later
+        // calls skip this interstitial until a third call finds no reward loaded.
+        else if (over != true)
         {
             jo.Call("showInters");
         }

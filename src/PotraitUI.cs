@@ -52,10 +52,10 @@ public class PotraitUI : MonoBehaviour
             anchorMax = anchorMin + parSize;
         }
 
-        // m_LastSize holds the unnarrowed span, so 135 becomes an anchor of 135 / 1080 = 0.125 of
-        // the parent.
-        anchorMin = NormalizeAnchor(anchorMin, m_LastSize);
-        anchorMax = NormalizeAnchor(anchorMax, m_LastSize);
+        // The parent's pixel origin is taken off and m_LastSize holds the unnarrowed span, so 135
+        // becomes an anchor of 135 / 1080 = 0.125 of the parent.
+        anchorMin = NormalizeAnchor(anchorMin - UnNormalizeAnchor(m_ParentT.anchorMin, scrSize), m_LastSize);
+        anchorMax = NormalizeAnchor(anchorMax - UnNormalizeAnchor(m_ParentT.anchorMin, scrSize), m_LastSize);
 
         m_RectT.anchorMin = anchorMin;
         m_RectT.anchorMax = anchorMax;

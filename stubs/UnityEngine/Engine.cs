@@ -62,13 +62,22 @@ namespace UnityEngine
             if (building || c.awoken || c.go.prefab) return;
             c.awoken = true;
             Send(c, "Awake");
+            Enable(c);
         }
 
-        internal static void AwakeTree(GameObject go)
+        static void Enable(Component c)
+        {
+            if (c is Behaviour { enabled: true }) Send(c, "OnEnable");
+        }
+
+        /// <summary>Wakes the tree's new components; on a reactivation, the awake ones get OnEnable again.</summary>
+        internal static void AwakeTree(GameObject go, bool reactivated = false)
         {
             if (building || go.prefab || !go.activeInHierarchy) return;
-            foreach (Component c in go.components.ToArray()) Awake(c);
-            foreach (Transform child in go.transform.children.ToArray()) AwakeTree(child.gameObject);
+            foreach (Component c in go.components.ToArray())
+                if (reactivated && c.awoken) Enable(c);
+                else Awake(c);
+            foreach (Transform child in go.transform.children.ToArray()) AwakeTree(child.gameObject, reactivated);
         }
 
         /// <summary>The serialized List and array fields of a new component start empty, as after deserializing.</summary>

@@ -25,7 +25,8 @@ namespace UnityEngine
         public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
+        /// <summary>A texture holds no memory here, so only a GameObject has anything to destroy.</summary>
+        public static void Destroy(Object obj) { if (obj is GameObject go) Engine.Destroy(go); }
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
@@ -82,7 +83,7 @@ namespace UnityEngine
         {
             if (active == value) return;
             active = value;
-            if (value) Engine.AwakeTree(this);
+            if (value) Engine.AwakeTree(this, true);
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();

@@ -186,6 +186,17 @@ public class GameSceneTests : SceneTest
     }
 
     [Fact]
+    public void Camera_FollowsTheHexagonAtItsOffset()
+    {
+        StartGame();
+        Host.Find("GameCamera").GetComponent<FollowCamera>().offset = new Vector3(0f, 1f, -2f);
+        Host.Run(3f);
+        // The height keeps the offset above the hexagon; the depth, which is not followed, stays.
+        var expected = new Vector3(0f, Host.Find("Hexagon").transform.position.y + 1f, -10f);
+        Assert.True((expected - Host.Find("GameCamera").transform.position).magnitude < 0.1f);
+    }
+
+    [Fact]
     public void TakingAStar_AddsOneToStarsAndMoney_AndTheLabels()
     {
         StartGame();
@@ -230,6 +241,12 @@ public class GameSceneTests : SceneTest
         Assert.Null(Host.Find("GameOverPanel"));
         Host.Run(0.2f);
         Assert.Equal(("5", "10"), (TextOf("GameOverScore"), TextOf("GameOverBest")));
+
+        // The third game over with no rewarded video loaded shows one interstitial.
+        Host.Click("GameOverNext");
+        Host.Run(0.6f);
+        Host.Trigger("DieZone", "Hexagon");
+        Assert.Single(Heard(() => Host.Run(3.1f)).Split('\n'), line => line.EndsWith("showInters()"));
     }
 
     [Fact]

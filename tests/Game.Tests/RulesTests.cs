@@ -157,6 +157,14 @@ public class RulesTests : SceneTest, IDisposable
             Assert.Equal(particle + "(Clone)", played.name);
             AssertColor(assets.ParticleColors[shape.IndexSprite], played.GetComponent<ParticleSystem>().startColor);
         }
+
+        // An effect goes back to its pool two seconds after each spawn, not only the first.
+        GameObject effect = assets.ParticleExplosion1.Spawn();
+        Host.Run(2.1f);
+        Assert.False(effect.activeSelf);
+        Assert.Same(effect, assets.ParticleExplosion1.Spawn());
+        Host.Run(2.1f);
+        Assert.False(effect.activeSelf);
     }
 
     [Fact]
@@ -274,6 +282,12 @@ public class RulesTests : SceneTest, IDisposable
         portrait.GetComponent<PotraitUI>().Refresh();
         Assert.Equal(Vector2.zero, portrait.anchorMin);
         Assert.Equal(new Vector2(1, 1), portrait.anchorMax);
+        // A parent inset above the bottom: 1080 x 960 is narrowed to 540, and the anchors are the parent's.
+        parent.anchorMin = new Vector2(0, 0.5f);
+        parent.anchorMax = new Vector2(1, 1);
+        portrait.GetComponent<PotraitUI>().Refresh();
+        Assert.Equal(new Vector2(0.25f, 0), portrait.anchorMin);
+        Assert.Equal(new Vector2(0.75f, 1), portrait.anchorMax);
 
         smaller.GetComponent<SquareBoxUI>().Refresh();
         Assert.Equal(new Vector2(600, 600), smaller.GetComponent<BoxCollider2D>().size);

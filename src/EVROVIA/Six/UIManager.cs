@@ -301,6 +301,7 @@ namespace EVROVIA.Six
             // Read screen contents into the texture
             screenTexture.ReadPixels(new Rect(Screen.width / 2f - w / 2, Screen.height / 2f - h / 2f, w, h), 0, 0);
             screenTexture.Apply();
+            Destroy(screenTexture);
 
            
         }
