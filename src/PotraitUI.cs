@@ -35,6 +35,7 @@ public class PotraitUI : MonoBehaviour
         Vector2 anchorMin = UnNormalizeAnchor(m_ParentT.anchorMin, scrSize);
         Vector2 anchorMax = UnNormalizeAnchor(m_ParentT.anchorMax, scrSize);
         Vector2 parSize = anchorMax - anchorMin;
+        Vector2 parentMin = anchorMin;
 
         
         // Skip the work while the parent's pixel span is unchanged.
@@ -54,8 +55,8 @@ public class PotraitUI : MonoBehaviour
 
         // The parent's pixel origin is taken off and m_LastSize holds the unnarrowed span, so 135
         // becomes an anchor of 135 / 1080 = 0.125 of the parent.
-        anchorMin = NormalizeAnchor(anchorMin - UnNormalizeAnchor(m_ParentT.anchorMin, scrSize), m_LastSize);
-        anchorMax = NormalizeAnchor(anchorMax - UnNormalizeAnchor(m_ParentT.anchorMin, scrSize), m_LastSize);
+        anchorMin = NormalizeAnchor(anchorMin - parentMin, m_LastSize);
+        anchorMax = NormalizeAnchor(anchorMax - parentMin, m_LastSize);
 
         m_RectT.anchorMin = anchorMin;
         m_RectT.anchorMax = anchorMax;
