@@ -142,7 +142,7 @@ public class Block
     /// Bounds are checked first so the overlap loop never indexes outside MapBlock. A cell
     /// conflicts only when both maps hold exactly 1.
     /// </summary>
-    private bool cannAddInBlock(int[,] shapeMap, Point p)
+    private bool canAddInBlock(int[,] shapeMap, Point p)
     {
         int row = shapeMap.GetLength(0);
         int col = shapeMap.GetLength(1);
@@ -180,21 +180,19 @@ public class Block
                 // Only spots whose top-left grid cell is free are tried as anchors.
                 if (MapBlock[i, j] == 0)
                 {
-                    Point pTemp;
 					Point p = new Point(){x=j, y=i};
-					pTemp = p;
-                    if (cannAddInBlock(shape.Map, pTemp))
+                    if (canAddInBlock(shape.Map, p))
                     {
                         // The grid is marked first so the next free-cell count already includes
                         // this shape.
-                        addNewMapIntoPointInBlock(shape.Map, pTemp);
+                        addNewMapIntoPointInBlock(shape.Map, p);
                         shape.CreateObject();
                         ShapesList.Add(shape);
 
                         shape.SetBlockParent(this);
 
-                        SetShapePosInBlocks(shape, pTemp);
-                        SetShapeColorInBlock(shape, pTemp);
+                        SetShapePosInBlocks(shape, p);
+                        SetShapeColorInBlock(shape, p);
 
                         return;
                     }
@@ -231,7 +229,7 @@ public class Block
 
         // RowsPerColor must be non-zero or the modulo throws. E.g. RowsPerColor 5, row 7, column 2
         // gives (2 + 2) / 5 = 0.8; values above 1 evaluate as color2.
-        float time = (float)((indexRow % Setting.RowsPerColor) + point.x) / (float)(Setting.RowsPerColor);
+        float time = (float)((indexRow % Setting.RowsPerColor) + point.x) / Setting.RowsPerColor;
 
         Color colorGradient = GetColorGradient(color1, color2, time);
         shape.SetColor(colorGradient);
@@ -255,8 +253,7 @@ public class Block
         alphaKeys[1].alpha = 1.0f;
         alphaKeys[1].time = 1.0f;
         grad.SetKeys(colorKeys, alphaKeys);
-        Color result = grad.Evaluate(time);
-        return result;
+        return grad.Evaluate(time);
     }
 
     /// <summary>
