@@ -350,12 +350,12 @@ public class GameController : Singleton<GameController>
             Debug.Log("after init camera");
             InitData();
             Debug.Log("after init data");
-            UnityEngine.UI.Text[] lstCoutDis = GameObject.FindObjectsOfType<UnityEngine.UI.Text>();
-            for (int i = 0; i < lstCoutDis.Length; i++)
+            UnityEngine.UI.Text[] sceneTexts = GameObject.FindObjectsOfType<UnityEngine.UI.Text>();
+            for (int i = 0; i < sceneTexts.Length; i++)
             {
-                if (lstCoutDis[i].text == "TAP!")
+                if (sceneTexts[i].text == "TAP!")
                 {
-                    lstCoutDis[i].text = "点击！";
+                    sceneTexts[i].text = "点击！";
                 }
                 else
                 {
@@ -432,14 +432,14 @@ public class GameController : Singleton<GameController>
         }
         else
         {
-            float hright = 1.2f;
+            float heightAllowance = 1.2f;
             // A new game needs at least one block here; InitBlocksWhenStart always adds one when
             // countRowFirstInit is positive.
             Block firstBlock = this.BlocksList[0];
             // The hexagon starts centred above the first block: half the block height, 0.5 * rows,
             // plus a 1.2 allowance, halved. A 4-row block puts it 1.6 units above the block's
             // centre.
-            Vector3 positionHexagon = firstBlock.TransformBlock.position + new Vector3(0f, (0.5f * firstBlock.rows + hright) / 2f, 0f);
+            Vector3 positionHexagon = firstBlock.TransformBlock.position + new Vector3(0f, (0.5f * firstBlock.rows + heightAllowance) / 2f, 0f);
             Hexagon.transform.position = positionHexagon;
             Hexagon.transform.eulerAngles = UnityEngine.Vector3.zero;
             Hexagon.GetComponent<Rigidbody2D>().isKinematic = false;
