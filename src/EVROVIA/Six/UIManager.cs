@@ -5,7 +5,6 @@ using DemoObserver;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using EVROVIA.Six;
 using UnityEngine.Events;
 
 namespace EVROVIA.Six
@@ -14,7 +13,7 @@ namespace EVROVIA.Six
 
     {
 
-        #region MyRegion
+        #region Fields
 
         [Header("Panels")]
         [SerializeField] private GameObject Canvas;
@@ -65,8 +64,8 @@ namespace EVROVIA.Six
         private int currentBestScore;
 
         // for count number animation
-        private Coroutine UpdateScoreCorotine;
-        private Coroutine UpdateBestScoreCorotine;
+        private Coroutine UpdateScoreCoroutine;
+        private Coroutine UpdateBestScoreCoroutine;
 
         [SerializeField] private GameObject testPos;
         [SerializeField] private GameObject testPos2;
@@ -288,12 +287,12 @@ namespace EVROVIA.Six
             float originh = 750;
             float ratio = originh / originw;
 
-            float orginratio2 = 1334f;
+            float referenceHeight = 1334f;
             // Scales a 487x750 reference area by screen height relative to a 1334-pixel reference
             // height. On a 1334-high screen, h = 1334 / (1334/487) = 487 and w = 487 * (750/487) =
             // 750, so w is the larger side.
-            int w = (int)(Screen.height / (orginratio2 / originw) * ratio);
-            int h = (int)(Screen.height / (orginratio2 / originw));
+            int w = (int)(Screen.height / (referenceHeight / originw) * ratio);
+            int h = (int)(Screen.height / (referenceHeight / originw));
 
             // Create a texture the size of the screen, RGB24 format
             Texture2D screenTexture = new Texture2D(w, h, TextureFormat.RGB24, true);
@@ -476,16 +475,16 @@ namespace EVROVIA.Six
 
             // A running count-up is stopped first so two coroutines never increment currentScore
             // at once; the new one resumes from wherever the old one left currentScore.
-            if (UpdateScoreCorotine != null)
+            if (UpdateScoreCoroutine != null)
             {
-                StopCoroutine(UpdateScoreCorotine);
+                StopCoroutine(UpdateScoreCoroutine);
             }
 
             // Only an increase is animated. An equal or lower value, such as a reset to 0 on
             // restart, is written straight away so the text never counts down.
             if (currentScore < point)
             {
-                UpdateScoreCorotine = StartCoroutine(UpdateScoreIE(point));
+                UpdateScoreCoroutine = StartCoroutine(UpdateScoreIE(point));
             }
             else
             {
@@ -498,16 +497,16 @@ namespace EVROVIA.Six
         private void OnUpdateBestScore(int point)
         {
 
-            if (UpdateBestScoreCorotine != null)
+            if (UpdateBestScoreCoroutine != null)
             {
-                StopCoroutine(UpdateBestScoreCorotine);
+                StopCoroutine(UpdateBestScoreCoroutine);
             }
 
             // As with the score, only a rise animates; anything else sets the value and text
             // directly.
             if (currentBestScore < point)
             {
-                UpdateBestScoreCorotine = StartCoroutine(UpdateBestScoreIE(point));
+                UpdateBestScoreCoroutine = StartCoroutine(UpdateBestScoreIE(point));
             }
             else
             {
@@ -545,7 +544,7 @@ namespace EVROVIA.Six
         IEnumerator UpdateScoreIE(int target)
         {
             float tweenTime = 0.5f;
-            int multible = target - currentScore;
+            int steps = target - currentScore;
 
             ScorePlayingText.text = currentScore.ToString();
 
@@ -555,7 +554,7 @@ namespace EVROVIA.Six
                 // 0.5s however large the jump: from 10 to 60 each of the 50 steps waits 0.01s. The
                 // divisor is fixed at start, so it stays positive because the coroutine only
                 // starts when currentScore < target.
-                yield return new WaitForSeconds(tweenTime / multible);
+                yield return new WaitForSeconds(tweenTime / steps);
                 currentScore++;
                 ScorePlayingText.text = currentScore.ToString();
             }
@@ -564,7 +563,7 @@ namespace EVROVIA.Six
         IEnumerator UpdateBestScoreIE(int target)
         {
             float tweenTime = 0.5f;
-            int multible = target - currentBestScore;
+            int steps = target - currentBestScore;
 
             BestScorePlayingText.text = currentBestScore.ToString();
 
@@ -572,7 +571,7 @@ namespace EVROVIA.Six
             {
                 // Same pacing as the score counter: the whole climb from currentBestScore to
                 // target takes about 0.5s, e.g. a jump of 25 waits 0.02s per step.
-                yield return new WaitForSeconds(tweenTime / multible);
+                yield return new WaitForSeconds(tweenTime / steps);
                 currentBestScore++;
                 BestScorePlayingText.text = currentBestScore.ToString();
             }
@@ -581,7 +580,7 @@ namespace EVROVIA.Six
 
         void TestCameraPos()
         {
-            Camera cam = Camera.main.GetComponent<Camera>();
+            Camera cam = Camera.main;
             Debug.Log(testPos.transform.position);
             Debug.Log(cam.ScreenToViewportPoint(testPos.transform.position));
             Debug.Log(cam.WorldToScreenPoint(testPos.transform.position));
@@ -596,7 +595,7 @@ namespace EVROVIA.Six
 
         public void OnSetFloatTexting(Shape shape)
         {
-            Camera cam = Camera.main.GetComponent<Camera>();
+            Camera cam = Camera.main;
 
             // Only the y value is shifted by the camera height. The world position is placed
             // straight on the canvas without any camera projection.
