@@ -176,11 +176,11 @@ public class GameOverUI : MonoBehaviour
         Singleton<ServicesManager>.Instance.SaveUserData();
 
 
-        float moveProgressDuration = 2; //Thời gia child hiệu ứng
+        float moveProgressDuration = 2; //Thời gian chạy hiệu ứng
 
         Vector2 prePos,preFrom,preTo,from;
 
-        float preDistance, dis,preDuration,duration;
+        float preDistance, distance,preDuration,duration;
 
         if (oldLevel == newLevel)
         {
@@ -213,12 +213,12 @@ public class GameOverUI : MonoBehaviour
 
 
             preDistance = (preTo.x - prePos.x);
-            dis = (from.x - preFrom.x);
+            distance = (from.x - preFrom.x);
 
             // The 2 seconds are split by distance. With m_ProgressMoveX (0,100), old x 80 and new
             // x 30, the first leg is 20 / (20 + 30) = 0.4, giving 0.8 s to the end, then a jump to
             // 0, then 1.2 s to 30.
-            preDuration = preDistance / (preDistance + dis);
+            preDuration = preDistance / (preDistance + distance);
             duration = 1 - preDuration;
 
             Sequence move = DOTween.Sequence();
@@ -245,8 +245,7 @@ public class GameOverUI : MonoBehaviour
         // This is a linear map from exp in [expMin, expMax] to x in [m_ProgressMoveX.x,
         // m_ProgressMoveX.y]. For example, 1250 in [1000, 2000] gives rate 0.25.
         float rate = (exp - expMin) * 1.0f / (expMax - expMin);
-        float posX = m_ProgressMoveX.x + rate * (m_ProgressMoveX.y - m_ProgressMoveX.x);
-        return posX;
+        return m_ProgressMoveX.x + rate * (m_ProgressMoveX.y - m_ProgressMoveX.x);
     }
 
     public void Test()
